@@ -1,0 +1,93 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Damage : MonoBehaviour
+{
+    //Player's Shield
+    public float lives = 2;
+    //Player invincibility 
+    public bool invic;
+    //Player hitbox
+    public CircleCollider2D hitbox;
+    public int deaths;
+    public Animator anim;
+    public ParticleSystem effect;
+    public bool infi;
+    public GameObject ded;
+    // Start is called before the first frame update
+    void Start()
+    {
+        PlayerPrefs.SetInt("in", 0);
+        if(PlayerPrefs.GetInt("in") == 0) 
+        {
+            infi = true;
+        } 
+        else 
+        {
+            infi = false;
+        }
+        anim = GetComponent<Animator>();
+        deaths = 0;
+        invic = false;
+        hitbox = GetComponent<CircleCollider2D>();
+
+    }
+
+    /// <summary>
+    /// Subtracts fixedDeltaTime once per rendered frame, so the real length of the 2.5 s window
+    /// depends on the frame rate.
+    /// </summary>
+    IEnumerator Invincibility() 
+    {
+        hitbox.enabled = false;
+        invic = true;
+        float tiem = 2.5f;
+        anim.Play("Invincibility");
+        while (tiem > 0)
+        {
+            tiem -= Time.fixedDeltaTime;
+            yield return null;
+        }
+        hitbox.enabled = true;
+        invic = false;
+    }
+
+    IEnumerator Death() 
+    {
+        hitbox.enabled = false;
+        invic = true;
+        // Waits before showing the death object.
+        yield return new WaitForSeconds(1.5f);
+        ded.SetActive(true);
+    }
+    
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+    
+        // Every hit triggers the particle effect and a spell of invincibility, in either mode.
+        if (collision.CompareTag("bullet"))
+        {
+            effect.Play();
+            if(infi) 
+            {
+                deaths ++;
+            } 
+            else 
+            {
+                //receive damage "lives -1"
+                lives -= 1;
+                // With lives starting at 2, death comes on the third hit, when lives reaches -1.
+                if (lives < 0)
+                {
+                    Debug.Log("Bitch you fucking dead");
+                    StartCoroutine("Death");
+                }
+                    
+            }
+            StartCoroutine("Invincibility");
+            Debug.Log("You suck, hahaha!");
+        }
+    }
+}
