@@ -77,7 +77,7 @@ namespace UnityEngine
                 float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
                 float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
                 float m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - w * y);
-                float ex = MathF.Asin(Mathf.Clamp(-m12, -1, 1)), ey, ez = 0;
+                float ex = MathF.Atan2(-m12, MathF.Sqrt(m02 * m02 + m22 * m22)), ey, ez = 0;
                 if (MathF.Abs(m12) < 0.9999f) { ey = MathF.Atan2(m02, m22); ez = MathF.Atan2(m10, m11); }
                 else ey = MathF.Atan2(-m20, m00);
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
