@@ -70,11 +70,12 @@ public class Dialogue : MonoBehaviour
                         break;
                     case "Character()":
                         // Character() uses one argument for sprite, name and title. Each helper
-                        // advances l, so as written the three calls still read the same argument,
-                        // but l ends up moved three extra lines.
+                        // advances l, so each later call reads one line further back, and l is then
+                        // stepped back two lines to land on that one argument.
                         Show(lines[l+1]);
-                        Name(lines[l+1]);
-                        Title(lines[l+1]);
+                        Name(lines[l]);
+                        Title(lines[l-1]);
+                        l -= 2;
                         break;
                     case "Scene":
                         Scene(lines[l+1]);
@@ -93,8 +94,9 @@ public class Dialogue : MonoBehaviour
                         break;
                     case "Character":
                         Show(lines[l+1]);
-                        Name(lines[l+1]);
-                        Title(lines[l+1]);
+                        Name(lines[l]);
+                        Title(lines[l-1]);
+                        l -= 2;
                         break;
                     case "":
                         Debug.Log("Skipping Line");

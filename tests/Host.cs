@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,4 +26,13 @@ public abstract class HostTest
 
     protected static InputAction.CallbackContext Performed(object value = null) => new InputAction.CallbackContext(InputActionPhase.Performed, value);
     protected static InputAction.CallbackContext Canceled => new InputAction.CallbackContext(InputActionPhase.Canceled);
+
+    /// <summary>Steps a frame and tells which scene index it loaded, or -1.</summary>
+    protected static int LoadedOnStep()
+    {
+        int loaded = -1;
+        SceneManager.sceneLoaded += (scene, mode) => loaded = scene.buildIndex;
+        StandIn.Step();
+        return loaded;
+    }
 }

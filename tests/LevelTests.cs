@@ -41,14 +41,6 @@ public class LevelTests : HostTest
 
     static Collider Body(PlayerMovement p) => p.GetComponent<Collider>();
 
-    static int LoadedOnStep()
-    {
-        int loaded = -1;
-        SceneManager.sceneLoaded += (scene, mode) => loaded = scene.buildIndex;
-        StandIn.Step();
-        return loaded;
-    }
-
     [Fact]
     public void L1_StickBuildsSpeedAndTurnsTowardTheCameraRelativeDirection()
     {
