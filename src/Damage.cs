@@ -19,7 +19,6 @@ public class Damage : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        PlayerPrefs.SetInt("in", 0);
         if(PlayerPrefs.GetInt("in") == 0) 
         {
             infi = true;
@@ -66,8 +65,9 @@ public class Damage : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
     
-        // Every hit triggers the particle effect and a spell of invincibility, in either mode.
-        if (collision.CompareTag("bullet"))
+        // Every hit triggers the particle effect and a spell of invincibility, in either mode; a hit
+        // while invincible (after a hit or during a bomb) does not count.
+        if (collision.CompareTag("bullet") && !invic)
         {
             effect.Play();
             if(infi) 

@@ -53,6 +53,7 @@ public class TestEmitter : MonoBehaviour
             emitters2[i].space = 10;
             emitters2[i].speed= 1.5f;
         }
+        StartCoroutine("Main");
     }
 
     void FixedUpdate()
