@@ -282,6 +282,7 @@ public class StageTests : HostTest
         var em = Add<Emitter>(parent: boss.gameObject);
         var em2 = Add<Emitter>(parent: boss.gameObject);
         em.parent = em.transform; em2.parent = em2.transform;
+        On(em, em2);
         boss.extraEmitters = new[] { em.gameObject }; boss.emitters = new Emitter[1];
         boss.extraEmitters2 = new[] { em2.gameObject }; boss.emitters2 = new Emitter[1];
         var ui = Add<BossUI>();

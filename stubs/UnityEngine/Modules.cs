@@ -99,7 +99,7 @@ namespace UnityEngine.InputSystem
 
 namespace Unity.Collections
 {
-    public enum Allocator { Temp, TempJob, Persistent }
+    public enum Allocator { Persistent }
 
     public struct NativeArray<T> : IDisposable where T : struct
     {

@@ -65,9 +65,10 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
+        /// <summary>Self first, then children, on active objects only.</summary>
         public T GetComponentInChildren<T>()
         {
-            T found = GetComponent<T>();
+            T found = activeInHierarchy ? GetComponent<T>() : default;
             foreach (Transform child in transform.children)
                 if (found == null) found = child.gameObject.GetComponentInChildren<T>();
             return found;
