@@ -49,8 +49,8 @@ namespace UnityEngine.AI
 
         internal void Move(float dt)
         {
-            Vector3 left = destination - transform.position;
             if (!hasPath || !enabled) return;
+            Vector3 left = destination - transform.position;
             transform.position = left.magnitude <= speed * dt ? destination : transform.position + left.normalized * speed * dt;
         }
     }
