@@ -17,8 +17,7 @@ public class Attack : MonoBehaviour
 
         if(other.gameObject.CompareTag("Box")){
 
-            // Rings is changed directly here, not through ChangeRings.
-            Rings.Instance.rings += 5;
+            Rings.Instance.ChangeRings(5);
             other.gameObject.SetActive(false);
 
         }

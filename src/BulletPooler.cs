@@ -249,8 +249,7 @@ public class BulletPooler : MonoBehaviour
     }
 
     /// <summary>
-    /// This only deactivates bullets. Entries stay in activeBullets until DeleteBullet removes
-    /// them.
+    /// Deactivates every active bullet and empties activeBullets.
     /// </summary>
     public void ClearBullets() 
     {
@@ -258,6 +257,7 @@ public class BulletPooler : MonoBehaviour
         {
             activeBullets[i].SetActive(false);
         }
+        activeBullets.Clear();
     }
 
     public GameObject SpawnItem(Vector2 position, string tag) 

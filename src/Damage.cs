@@ -35,8 +35,7 @@ public class Damage : MonoBehaviour
     }
 
     /// <summary>
-    /// Subtracts fixedDeltaTime once per rendered frame, so the real length of the 2.5 s window
-    /// depends on the frame rate.
+    /// Counts the 2.5 s window down by the frame's scaled time, so it holds while paused.
     /// </summary>
     IEnumerator Invincibility() 
     {
@@ -46,7 +45,7 @@ public class Damage : MonoBehaviour
         anim.Play("Invincibility");
         while (tiem > 0)
         {
-            tiem -= Time.fixedDeltaTime;
+            tiem -= Time.deltaTime;
             yield return null;
         }
         hitbox.enabled = true;

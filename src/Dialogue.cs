@@ -24,9 +24,7 @@ public class Dialogue : MonoBehaviour
     void Start()
     {
         str = text.text;
-        // Splitting on newline alone leaves a trailing '\r' on Windows-saved files, and then the
-        // command names no longer match exactly.
-        lines = str.Split('\n');
+        lines = str.Replace("\r", "").Split('\n');
         UpdateText();
     }
 
@@ -69,13 +67,11 @@ public class Dialogue : MonoBehaviour
                         Debug.Log("Showing title");
                         break;
                     case "Character()":
-                        // Character() uses one argument for sprite, name and title. Each helper
-                        // advances l, so each later call reads one line further back, and l is then
-                        // stepped back two lines to land on that one argument.
+                        // Character() takes sprite, name and title on the next three lines. Each
+                        // helper advances l, so each call reads the line after the one before.
                         Show(lines[l+1]);
-                        Name(lines[l]);
-                        Title(lines[l-1]);
-                        l -= 2;
+                        Name(lines[l+1]);
+                        Title(lines[l+1]);
                         break;
                     case "Scene":
                         Scene(lines[l+1]);
@@ -94,9 +90,8 @@ public class Dialogue : MonoBehaviour
                         break;
                     case "Character":
                         Show(lines[l+1]);
-                        Name(lines[l]);
-                        Title(lines[l-1]);
-                        l -= 2;
+                        Name(lines[l+1]);
+                        Title(lines[l+1]);
                         break;
                     case "":
                         Debug.Log("Skipping Line");

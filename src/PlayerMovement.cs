@@ -446,7 +446,7 @@ public class PlayerMovement : MonoBehaviour
                     }
 
                     if(tgt.gameObject.CompareTag("Box")){
-                        Rings.Instance.rings += 5;
+                        Rings.Instance.ChangeRings(5);
                     }
 
                     Homing.RemoveHomeable(tgt);

@@ -24,7 +24,8 @@ public class Speedometer : MonoBehaviour {
         if(player.spindashPrepping) {
             speedRatio = player.tempSpeed / player.maxFullSpeed;
         }
-        // Scales the sweep by the ratio: a ratio of 0.5 with a sweep of 180 gives 90.
-        return speedFactor * speedRatio; // Returns our speed ratio so we can see how much the needle needs to move
+        // Starts at the zero-speed angle and adds the sweep scaled by the ratio: a ratio of 0.5
+        // with a sweep of 180 gives 90 past ZERO_SPEED_ROTATION.
+        return ZERO_SPEED_ROTATION + speedFactor * speedRatio; // Returns our speed ratio so we can see how much the needle needs to move
     }
 }

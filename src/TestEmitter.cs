@@ -108,6 +108,8 @@ public class TestEmitter : MonoBehaviour
         {
             yield return null;
         }
+        // One more frame lets Second see its end before stage 3's values are set.
+        yield return null;
 
         Spell.SetActive(false);
         //Transition to Stage 3

@@ -125,7 +125,7 @@ public class LevelTests : HostTest
         Assert.Equal(1, p.darkness);
         Assert.False(enemy.gameObject.activeSelf);
         p.OnJump(Performed());
-        Assert.Equal(5, rings.rings);
+        Assert.Equal("Rings: 5", rings.display.text);
         Assert.Empty(p.Homing.homeable);
         float speed = p.currentSpeed;
         p.OnJump(Performed());
@@ -225,7 +225,7 @@ public class LevelTests : HostTest
         p.SpinAttack.gameObject.SendMessage("OnTriggerEnter", enemy);
         p.SpinAttack.gameObject.SendMessage("OnTriggerEnter", box);
         Assert.Equal(1, p.darkness);
-        Assert.Equal(5, rings.rings);
+        Assert.Equal("Rings: 5", rings.display.text);
         Assert.False(enemy.gameObject.activeSelf || box.gameObject.activeSelf);
     }
 
@@ -365,15 +365,16 @@ public class LevelTests : HostTest
         var meter = Add<Speedometer>();
         meter.needle = new GameObject("Needle").transform;
         meter.player = p;
-        meter.MAX_SPEED_ROTATION = 180;
+        meter.ZERO_SPEED_ROTATION = 30;
+        meter.MAX_SPEED_ROTATION = 210;
         On(meter);
         p.OnMove(Performed(new Vector2(0, 1)));
         StandIn.Run(10);
-        Assert.Equal(180 * p.fullSpeed / 80, meter.needle.eulerAngles.z, 2);
+        Assert.Equal(30 + 180 * p.fullSpeed / 80, meter.needle.eulerAngles.z, 2);
         p.OnSpindash(Performed());
         StandIn.Run(3);
         Assert.True(p.tempSpeed > 0);
-        Assert.Equal(180 * p.tempSpeed / 80, meter.needle.eulerAngles.z, 2);
+        Assert.Equal(30 + 180 * p.tempSpeed / 80, meter.needle.eulerAngles.z, 2);
     }
 
     [Fact]

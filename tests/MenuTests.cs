@@ -14,14 +14,14 @@ public class MenuTests : HostTest
         File.WriteAllBytes("Resources/bg.png", new byte[0]);
         File.WriteAllBytes("Resources/ann.png", new byte[0]);
         var d = Add<Dialogue>();
-        d.text = new TextAsset("Scene()\nbg\nCharacter()\nann\nHello\nName\nBob\nTitle\nChef\nShow\nnothing\n\nBye");
+        d.text = new TextAsset("Scene()\r\nbg\r\nCharacter()\r\nann\r\nAnn\r\nCook\r\nHello\r\nName\r\nBob\r\nTitle\r\nChef\r\nShow\r\nnothing\r\n\r\nBye");
         d.image = Add<Image>(); d.bg = Add<Image>();
         d.nameText = Add<Text>(); d.titleText = Add<Text>(); d.dialogueText = Add<Text>();
         On(d);
         StandIn.Step();
         Assert.Equal("bg", d.bg.sprite.name);
         Assert.Equal("ann", d.image.sprite.name);
-        Assert.Equal("ann ann Hello", $"{d.nameText.text} {d.titleText.text} {d.dialogueText.text}");
+        Assert.Equal("Ann Cook Hello", $"{d.nameText.text} {d.titleText.text} {d.dialogueText.text}");
         d.Continue(Canceled);
         Assert.Equal("Hello", d.dialogueText.text);
         d.Continue(Performed());

@@ -140,6 +140,9 @@ public class StageTests : HostTest
             {
                 damage.gameObject.SendMessage("OnTriggerEnter2D", bullet);
                 damage.gameObject.SendMessage("OnTriggerEnter2D", bullet);
+                Time.timeScale = 0;
+                StandIn.Run(150);
+                Time.timeScale = 1;
                 Assert.True(damage.invic);
                 StandIn.Run(74);
                 Assert.False(damage.ded.activeSelf);
@@ -310,11 +313,15 @@ public class StageTests : HostTest
         Assert.Equal(0.25f, data.attackMultiplier);
         Assert.Equal("Advent of the Sage", boss.Spell.GetComponent<Text>().text);
         data.Damage(700);
-        StandIn.Run(2);
+        StandIn.Run(3);
         Assert.False(boss.Spell.activeSelf);
         Assert.Equal("100% 1/2", $"{ui.health.text} {ui.step.text}");
-        StandIn.RunSeconds(3.1f);
+        StandIn.RunSeconds(1);
+        Assert.DoesNotContain(pool.bulletPool, o => o.activeSelf);
+        StandIn.RunSeconds(2.1f);
         Assert.Equal("Sage's Finale ~ Requiem", boss.Spell.GetComponent<Text>().text);
+        StandIn.RunSeconds(1);
+        Assert.Equal("59", ui.timer.text);
         data.Damage(1300);
         int loaded = -1;
         SceneManager.sceneLoaded += (scene, mode) => loaded = scene.buildIndex;
@@ -375,5 +382,8 @@ public class StageTests : HostTest
         pool.SpawnBullet(Vector2.zero, 0, 1, null, Vector2.one, false);
         StandIn.Step();
         Assert.Equal("2/4", hud.txt.text);
+        pool.ClearBullets();
+        StandIn.Step();
+        Assert.Equal("0/4", hud.txt.text);
     }
 }
