@@ -1,6 +1,8 @@
 // The start: does the host's part that Unity would do for the game's first scenes. It builds the main
 // menu, presses Play, builds the 2D boss stage when scene 1 loads, holds fire and steps frames until
-// the stage loads the next scene, printing the HUD once a second of game time. No contacts are reported.
+// the stage loads the next scene or the death screen shows, printing the HUD once a second of game time.
+// Each frame it does the physics host's part: it reports bullets that left the screen to a wall, player
+// shots that reach the boss, and enemy bullets that reach the player's enabled hitbox.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -33,6 +35,9 @@ static class Program
         menu.gameObject.SetActive(true);
 
         DesktopPlayer player = null;
+        BulletPooler pooler = null;
+        TestEmitter boss = null;
+        Wall wall = null;
         BossUI bossUI = null;
         Text spell = null, deaths = null, bullets = null;
         SceneManager.sceneLoaded += (scene, loadMode) =>
@@ -41,7 +46,7 @@ static class Program
             if (scene.buildIndex != 1) return;
             var events = Make<EventSystem>("EventSystem");
 
-            var pooler = Make<BulletPooler>("Bullet Pooler");
+            pooler = Make<BulletPooler>("Bullet Pooler");
             var bullet = Make<BulletInstance>("Bullet", tag: "bullet");
             bullet.useRB = false;
             bullet.gameObject.AddComponent<SpriteRenderer>();
@@ -52,6 +57,7 @@ static class Program
             shot.rb = shot.gameObject.AddComponent<Rigidbody2D>();
             pooler.playerBullets = new BulletPooler.Pool { tag = "player", prefab = shot.gameObject, size = 100 };
             var mover = Make<MovementJob>("Movement Job");
+            wall = Make<Wall>("Wall");
 
             player = Make<DesktopPlayer>("Player", tag: "Player");
             player.speed = 5; player.focus = 2; player.dmg = 1; player.focusDmg = 2; player.bulSpd = 12;
@@ -77,8 +83,9 @@ static class Program
 
             var list = Make<pettyEnemyList>("Enemy List");
             var stage = Make<TestStage>("Stage");
-            var boss = Make<TestEmitter>("Boss", tag: "enemy");
+            boss = Make<TestEmitter>("Boss", tag: "enemy");
             boss.gameObject.AddComponent<EnemyClass>();
+            boss.gameObject.AddComponent<CircleCollider2D>();
             boss.transform.position = new Vector3(0, 4, 0);
             boss.shot = new Sprite(); boss.shot2 = new Sprite();
             boss.size = new Vector2(0.1f, 0); boss.size2 = new Vector2(0.2f, 0);
@@ -88,6 +95,7 @@ static class Program
             {
                 var e = Make<Emitter>("Emitter", boss.gameObject); e.parent = e.transform; e.transform.eulerAngles = new Vector3(0, 0, 180 * i);
                 var e2 = Make<Emitter>("Emitter 2", boss.gameObject); e2.parent = e2.transform; e2.transform.eulerAngles = new Vector3(0, 0, 90 + 180 * i);
+                e.transform.position = e2.transform.position = boss.transform.position;
                 boss.extraEmitters[i] = e.gameObject; boss.extraEmitters2[i] = e2.gameObject;
                 e.gameObject.SetActive(true); e2.gameObject.SetActive(true);
             }
@@ -107,7 +115,7 @@ static class Program
             var counter = Make<BulletsDisplayed>("Bullet Counter");
             bullets = counter.gameObject.AddComponent<Text>();
 
-            foreach (Component c in new Component[] { events, pooler, mover, player, list, stage, deathUI, counter })
+            foreach (Component c in new Component[] { events, pooler, mover, wall, player, list, stage, deathUI, counter })
                 c.gameObject.SetActive(true);
             foreach (var t in new[] { bossUI.health, bossUI.timer, bossUI.step, bossUI.heal, bossUI.spel as Component })
                 t.gameObject.SetActive(true);
@@ -116,12 +124,28 @@ static class Program
         menu.Play(mode);
         StandIn.Step();
         player.OnFire(new InputAction.CallbackContext(InputActionPhase.Performed));
-        for (int frame = 1; SceneManager.GetActiveScene().buildIndex == 1; frame++)
+        var damage = player.GetComponent<Damage>();
+        for (int frame = 1; SceneManager.GetActiveScene().buildIndex == 1 && !damage.ded.activeSelf; frame++)
         {
             StandIn.Step();
+            if (SceneManager.GetActiveScene().buildIndex != 1) break;
+            foreach (var b in pooler.bulletPool.ToArray())
+            {
+                if (!b.activeSelf) continue;
+                Vector3 at = b.transform.position;
+                if (Mathf.Abs(at.x) > 5 || Mathf.Abs(at.y) > 6)
+                    wall.gameObject.SendMessage("OnTriggerEnter2D", b.GetComponent<Collider2D>());
+                else if (damage.hitbox.enabled && (at - player.transform.position).magnitude < 0.3f)
+                    player.gameObject.SendMessage("OnTriggerEnter2D", b.GetComponent<Collider2D>());
+            }
+            if (boss.gameObject.activeInHierarchy)
+                foreach (var s in pooler.playerPool.ToArray())
+                    if (s.activeSelf && (s.transform.position - boss.transform.position).magnitude < 0.5f)
+                        s.SendMessage("OnTriggerEnter2D", boss.GetComponent<Collider2D>());
             if (frame % 50 == 0 && SceneManager.GetActiveScene().buildIndex == 1)
                 Console.WriteLine($"t={Time.time:F0}s boss {(bossUI.gameObject.activeSelf ? $"{bossUI.health.text} time {bossUI.timer.text} step {bossUI.step.text}" : "not shown")}"
                     + $"{(spell.gameObject.activeSelf ? " spell \"" + spell.text + "\"" : "")} | {deaths.text} | bullets {bullets.text}");
         }
+        Console.WriteLine(damage.ded.activeSelf ? "Stopped: the death screen shows" : "Stopped: the stage loaded the next scene");
     }
 }

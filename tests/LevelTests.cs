@@ -220,7 +220,7 @@ public class LevelTests : HostTest
         var p = Player();
         var rings = RingsHud();
         Collider enemy = Touch("Enemy"), box = Touch("Box");
-        On(enemy, box);
+        On(enemy, box, p.SpinAttack);
         StandIn.Step();
         p.SpinAttack.gameObject.SendMessage("OnTriggerEnter", enemy);
         p.SpinAttack.gameObject.SendMessage("OnTriggerEnter", box);

@@ -23,6 +23,8 @@ namespace PathCreation
             this.isClosed = isClosed;
         }
 
+        internal BezierPath(params Vector3[] anchors) => this.anchors = anchors;
+
         internal int NumSegments => isClosed ? anchors.Length : anchors.Length - 1;
 
         Vector3 Anchor(int i) => isClosed ? anchors[(i + anchors.Length) % anchors.Length] : anchors[Math.Clamp(i, 0, anchors.Length - 1)];
@@ -105,7 +107,8 @@ namespace PathCreation
     public class PathCreator : MonoBehaviour
     {
         public event Action pathUpdated;
-        [SerializeField] BezierPath bezier;
+        // A new creator holds a short open path, as one added in the editor does.
+        [SerializeField] BezierPath bezier = new BezierPath(Vector3.zero, new Vector3(2, 0, 1), new Vector3(4, 0, 0));
 
         /// <summary>Setting it rebuilds the path and raises pathUpdated.</summary>
         public BezierPath bezierPath

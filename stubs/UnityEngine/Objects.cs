@@ -76,9 +76,10 @@ namespace UnityEngine
 
         public bool CompareTag(string t) => tag == t;
 
-        /// <summary>Calls the named method, whatever its access, on each MonoBehaviour of this object.</summary>
+        /// <summary>Calls the named method, whatever its access, on each MonoBehaviour of this object, if it is active.</summary>
         public void SendMessage(string methodName, object value)
         {
+            if (!activeInHierarchy) return;
             foreach (var b in components.OfType<MonoBehaviour>().ToList()) StandIn.Call(b, methodName, value);
         }
     }
