@@ -36,7 +36,7 @@ static class Program
 
         DesktopPlayer player = null;
         BulletPooler pooler = null;
-        TestEmitter boss = null;
+        Collider2D bossBody = null;
         Wall wall = null;
         BossUI bossUI = null;
         Text spell = null, deaths = null, bullets = null;
@@ -83,9 +83,9 @@ static class Program
 
             var list = Make<pettyEnemyList>("Enemy List");
             var stage = Make<TestStage>("Stage");
-            boss = Make<TestEmitter>("Boss", tag: "enemy");
+            var boss = Make<TestEmitter>("Boss", tag: "enemy");
             boss.gameObject.AddComponent<EnemyClass>();
-            boss.gameObject.AddComponent<CircleCollider2D>();
+            bossBody = boss.gameObject.AddComponent<CircleCollider2D>();
             boss.transform.position = new Vector3(0, 4, 0);
             boss.shot = new Sprite(); boss.shot2 = new Sprite();
             boss.size = new Vector2(0.1f, 0); boss.size2 = new Vector2(0.2f, 0);
@@ -129,7 +129,7 @@ static class Program
         {
             StandIn.Step();
             if (SceneManager.GetActiveScene().buildIndex != 1) break;
-            foreach (var b in pooler.bulletPool.ToArray())
+            foreach (var b in pooler.bulletPool)
             {
                 if (!b.activeSelf) continue;
                 Vector3 at = b.transform.position;
@@ -138,11 +138,11 @@ static class Program
                 else if (damage.hitbox.enabled && (at - player.transform.position).magnitude < 0.3f)
                     player.gameObject.SendMessage("OnTriggerEnter2D", b.GetComponent<Collider2D>());
             }
-            if (boss.gameObject.activeInHierarchy)
-                foreach (var s in pooler.playerPool.ToArray())
-                    if (s.activeSelf && (s.transform.position - boss.transform.position).magnitude < 0.5f)
-                        s.SendMessage("OnTriggerEnter2D", boss.GetComponent<Collider2D>());
-            if (frame % 50 == 0 && SceneManager.GetActiveScene().buildIndex == 1)
+            if (bossBody.gameObject.activeInHierarchy)
+                foreach (var s in pooler.playerPool)
+                    if (s.activeSelf && (s.transform.position - bossBody.transform.position).magnitude < 0.5f)
+                        s.SendMessage("OnTriggerEnter2D", bossBody);
+            if (frame % 50 == 0)
                 Console.WriteLine($"t={Time.time:F0}s boss {(bossUI.gameObject.activeSelf ? $"{bossUI.health.text} time {bossUI.timer.text} step {bossUI.step.text}" : "not shown")}"
                     + $"{(spell.gameObject.activeSelf ? " spell \"" + spell.text + "\"" : "")} | {deaths.text} | bullets {bullets.text}");
         }
