@@ -75,8 +75,10 @@ public class BulletPooler : MonoBehaviour
         
         
         // The pool works as a ring. Each spawn takes the front object and puts it back at the end,
-        // so when every bullet is in use the oldest one is reused. A pool of size 0 throws here.
+        // so when every bullet is in use the oldest one is reused; it is deleted first, so it is
+        // listed once and OnEnable sets its new velocity. A pool of size 0 throws here.
         GameObject obj = bulletPool.Dequeue();
+        if (obj.activeSelf) DeleteBullet(obj);
         obj.transform.position = position;
         //For rotations 
         obj.transform.rotation = Quaternion.Euler(Vector3.forward * rotation);
@@ -92,6 +94,7 @@ public class BulletPooler : MonoBehaviour
             // Capsule hitbox. Squid heads and other long bullets
             CapsuleCollider2D altCollider = obj.GetComponent<CapsuleCollider2D>();
             altCollider.enabled = true;
+            obj.GetComponent<CircleCollider2D>().enabled = false;
             altCollider.size = size;
         }
         else
@@ -99,6 +102,7 @@ public class BulletPooler : MonoBehaviour
             //Circle
             CircleCollider2D chitbox = obj.GetComponent<CircleCollider2D>();
             chitbox.enabled = true;
+            obj.GetComponent<CapsuleCollider2D>().enabled = false;
             // Circle hitboxes use only size.x as their radius.
             chitbox.radius = size.x;
         }
@@ -115,6 +119,7 @@ public class BulletPooler : MonoBehaviour
         
         
         GameObject obj = bulletPool.Dequeue();
+        if (obj.activeSelf) DeleteBullet(obj);
         obj.transform.position = position;
         //For rotations 
         obj.transform.rotation = rotation;
@@ -130,6 +135,7 @@ public class BulletPooler : MonoBehaviour
             // Capsule hitbox. Squid heads and other long bullets
             CapsuleCollider2D altCollider = obj.GetComponent<CapsuleCollider2D>();
             altCollider.enabled = true;
+            obj.GetComponent<CircleCollider2D>().enabled = false;
             altCollider.size = size;
         }
         else
@@ -137,6 +143,7 @@ public class BulletPooler : MonoBehaviour
             //Circle
             CircleCollider2D chitbox = obj.GetComponent<CircleCollider2D>();
             chitbox.enabled = true;
+            obj.GetComponent<CapsuleCollider2D>().enabled = false;
             chitbox.radius = size.x;
         }
 
@@ -154,6 +161,7 @@ public class BulletPooler : MonoBehaviour
         bool cap = arctype.capsule;
         
         GameObject obj = bulletPool.Dequeue();
+        if (obj.activeSelf) DeleteBullet(obj);
         obj.transform.position = position;
         //For rotations 
         obj.transform.rotation = Quaternion.Euler(Vector3.forward * rotation);
@@ -169,6 +177,7 @@ public class BulletPooler : MonoBehaviour
             // Capsule hitbox. Squid heads and other long bullets
             CapsuleCollider2D altCollider = obj.GetComponent<CapsuleCollider2D>();
             altCollider.enabled = true;
+            obj.GetComponent<CircleCollider2D>().enabled = false;
             altCollider.size = size;
         }
         else
@@ -176,6 +185,7 @@ public class BulletPooler : MonoBehaviour
             //Circle
             CircleCollider2D chitbox = obj.GetComponent<CircleCollider2D>();
             chitbox.enabled = true;
+            obj.GetComponent<CapsuleCollider2D>().enabled = false;
             chitbox.radius = size.x;
         }
 
@@ -192,6 +202,7 @@ public class BulletPooler : MonoBehaviour
         bool cap = arctype.capsule;
         
         GameObject obj = bulletPool.Dequeue();
+        if (obj.activeSelf) DeleteBullet(obj);
         obj.transform.position = position;
         //For rotations 
         obj.transform.rotation = rotation;
@@ -207,6 +218,7 @@ public class BulletPooler : MonoBehaviour
             // Capsule hitbox. Squid heads and other long bullets
             CapsuleCollider2D altCollider = obj.GetComponent<CapsuleCollider2D>();
             altCollider.enabled = true;
+            obj.GetComponent<CircleCollider2D>().enabled = false;
             altCollider.size = size;
         }
         else
@@ -214,6 +226,7 @@ public class BulletPooler : MonoBehaviour
             //Circle
             CircleCollider2D chitbox = obj.GetComponent<CircleCollider2D>();
             chitbox.enabled = true;
+            obj.GetComponent<CapsuleCollider2D>().enabled = false;
             chitbox.radius = size.x;
         }
 

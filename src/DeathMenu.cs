@@ -16,6 +16,7 @@ public class DeathMenu : MonoBehaviour
     {
         //pause the game
         Time.timeScale = 0;
+        es = FindObjectOfType<EventSystem>();
         es.SetSelectedGameObject(button);
     }
 

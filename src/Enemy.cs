@@ -11,8 +11,8 @@ public class Enemy : MonoBehaviour
 
     private void OnTriggerEnter(Collider other) {
 
-        // Any collider entering triggers this, not only the player.
-        if(causeDamage){
+        // Only the player is hurt.
+        if(causeDamage && other.CompareTag("Player")){
             Rings.Instance.ChangeRings(-dmg);
             PlayerMovement.Instance.rb.velocity += Vector3.up * 27;
         }

@@ -27,6 +27,7 @@ public class FireBirb : MonoBehaviour
     /// </summary>
     void OnEnable() 
     {
+        trans = GetComponent<Rigidbody2D>();
         trans.velocity = transform.up * speed;
     }
    

@@ -184,10 +184,11 @@ public class PlayerMovement : MonoBehaviour
         // = 0, and the sign shows slope up or down along the heading.
         groundNormalAngle = Vector3.Angle(hit.normal, new Vector3(forwardVector.x, 0, forwardVector.z)) - 90;
 
-        //grounded stuff
-        if(grounded){
+        //grounded stuff, not while a jump still rises from the ground
+        if(grounded && !isJumping){
             canJump = true;
             canHome = false;
+            canDash = true;
             isStomping = false;
             // Jumping stays allowed for coyoteTime after leaving the ground.
             coyoteTimer = coyoteTime;
@@ -223,8 +224,8 @@ public class PlayerMovement : MonoBehaviour
 
         }
 
-        //Recover home ability
-        if(running && !skating && !grounded){
+        //Recover home ability, until the air dash is spent
+        if(running && !skating && !grounded && canDash){
             canHome = true;
         }
 
@@ -421,8 +422,8 @@ public class PlayerMovement : MonoBehaviour
 
             }
 
-            //If can jump and running Homing attack
-            if(canHome && running){
+            //Else if can home and running Homing attack
+            else if(canHome && running){
 
                 Debug.Log("Homing initiated");
 
@@ -459,6 +460,7 @@ public class PlayerMovement : MonoBehaviour
                     currentSpeed += 45f;
                     rb.velocity += Vector3.down * rb.velocity.y;
                     canHome = false;
+                    canDash = false;
 
                 }
 

@@ -26,7 +26,7 @@ public class Rings : MonoBehaviour {
             }
             display.text = "Rings: " + rings.ToString();
         }
-        // A loss while at zero rings reloads the current level.
+        // A loss that leaves zero rings reloads the current level.
         if(rings == 0 && amt < 0) {
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         }

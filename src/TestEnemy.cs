@@ -53,9 +53,11 @@ public class TestEnemy : MonoBehaviour
 
         if (data.health <= 0) 
         {
-            // Taken off the list right away. The object itself is destroyed 0.5 s later.
+            // Taken off the list and stops firing right away. The object itself is destroyed 0.5 s
+            // later.
             list.enemies.Remove(this.gameObject);
             Destroy(this.gameObject, .5f);
+            enabled = false;
         }
     }
 

@@ -103,9 +103,11 @@ public class LevelTests : HostTest
         p.transform.position = Vector3.zero;
         StandIn.Step();
         p.transform.position = new Vector3(0, 20, 0);
+        p.Homing.gameObject.SendMessage("OnTriggerEnter", Touch("Enemy"));
         StandIn.Run(3);
         p.OnJump(Performed());
         Assert.True(p.isJumping);
+        Assert.Single(p.Homing.homeable);
     }
 
     [Fact]
@@ -115,6 +117,7 @@ public class LevelTests : HostTest
         var rings = RingsHud();
         Collider enemy = Touch("Enemy"), box = Touch("Box"), gone = Touch("Box");
         enemy.transform.position = new Vector3(5, 3, 0);
+        box.transform.position = new Vector3(0, 3, 0);
         foreach (var c in new[] { enemy, box, gone }) p.Homing.gameObject.SendMessage("OnTriggerEnter", c);
         p.Homing.gameObject.SendMessage("OnTriggerExit", gone);
         StandIn.Step();
@@ -130,7 +133,8 @@ public class LevelTests : HostTest
         float speed = p.currentSpeed;
         p.OnJump(Performed());
         Assert.Equal(speed + 45, p.currentSpeed);
-        Assert.False(p.canHome);
+        StandIn.Step();
+        Assert.False(p.grounded || p.canHome);
     }
 
     [Fact]
@@ -248,6 +252,8 @@ public class LevelTests : HostTest
         enemy.gameObject.SendMessage("OnTriggerEnter", Body(p));
         Assert.Equal("Rings: 1", rings.display.text);
         Assert.Equal(27, p.rb.velocity.y, 3);
+        enemy.gameObject.SendMessage("OnTriggerEnter", Touch("Untagged"));
+        Assert.Equal(1, rings.rings);
         Assert.Equal(-1, LoadedOnStep());
         enemy.gameObject.SendMessage("OnTriggerEnter", Body(p));
         Assert.Equal(0, rings.rings);

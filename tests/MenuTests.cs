@@ -89,11 +89,11 @@ public class MenuTests : HostTest
     public void M3_DeathMenuStopsTimeAndRetryReloads()
     {
         var death = Add<DeathMenu>();
-        death.es = Add<EventSystem>();
+        var es = Add<EventSystem>();
         death.button = new GameObject("Retry");
-        On(death.es, death);
+        On(es, death);
         Assert.Equal(0, Time.timeScale);
-        Assert.Same(death.button, death.es.currentSelectedGameObject);
+        Assert.Same(death.button, es.currentSelectedGameObject);
         death.Retry();
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(0, LoadedOnStep());

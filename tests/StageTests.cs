@@ -218,7 +218,8 @@ public class StageTests : HostTest
         var d = pool.SpawnBullet2A(Vector2.zero, Quaternion.identity, 7, arch, 0);
         Assert.Same(a, d);
         Assert.Equal(7, d.GetComponent<BulletInstance>().speed);
-        Assert.Equal(4, pool.activeBullets.Count);
+        Assert.False(d.GetComponent<CircleCollider2D>().enabled);
+        Assert.Equal(3, pool.activeBullets.Count);
         var log = new StringWriter();
         var console = Console.Out;
         Console.SetOut(log);
@@ -228,7 +229,7 @@ public class StageTests : HostTest
         Assert.True(pool.SpawnItem(Vector2.one, "life").activeSelf);
         pool.DeleteBullet(b);
         Assert.False(b.activeSelf);
-        Assert.Equal(3, pool.activeBullets.Count);
+        Assert.Equal(2, pool.activeBullets.Count);
         pool.ClearBullets();
         Assert.DoesNotContain(pool.bulletPool, o => o.activeSelf);
     }
@@ -345,7 +346,7 @@ public class StageTests : HostTest
         e2.gameObject.AddComponent<EnemyClass>().health = 5;
         e2.gameObject.AddComponent<Rigidbody2D>();
         var bird = Add<FireBirb>();
-        bird.trans = bird.gameObject.AddComponent<Rigidbody2D>();
+        bird.gameObject.AddComponent<Rigidbody2D>();
         bird.gameObject.AddComponent<EnemyClass>().health = 1;
         bird.speed = 4;
         bird.transform.eulerAngles = new Vector3(0, 0, 90);
