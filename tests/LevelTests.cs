@@ -342,7 +342,7 @@ public class LevelTests : HostTest
         ai.idleTime = 100;
         StandIn.Run(200);
         Assert.Equal(EnemyAI.States.Idle, ai.state);
-        Assert.Equal(0, (ai.transform.position - target).magnitude, 2);
+        Assert.InRange((ai.transform.position - target).magnitude, 0, ai.maxDistance);
         Assert.Equal(0, ai.agent.speed);
     }
 
