@@ -71,7 +71,7 @@ static class Program
             deathMenu.es = events;
             deathMenu.button = new GameObject("Retry");
             damage.ded = deathMenu.gameObject;
-            var bomb = player.gameObject.AddComponent<PlyaerBomb>();
+            var bomb = player.gameObject.AddComponent<PlayerBomb>();
             bomb.bombObjects = new GameObject[8];
             for (int i = 0; i < 8; i++)
             {

@@ -158,7 +158,7 @@ public class StageTests : HostTest
     public void B4_BombFansOutProtectsForThreeSecondsAndDamagesOnStay()
     {
         var p = Ship();
-        var bomb = p.gameObject.AddComponent<PlyaerBomb>();
+        var bomb = p.gameObject.AddComponent<PlayerBomb>();
         bomb.bombObjects = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {

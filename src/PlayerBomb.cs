@@ -6,14 +6,14 @@ using UnityEngine.InputSystem;
 /// <summary>
 /// Fires every bomb object outward from the player and grants a short invulnerability window.
 /// </summary>
-public class PlyaerBomb : MonoBehaviour
+public class PlayerBomb : MonoBehaviour
 {
     public GameObject[] bombObjects;
-    public Damage inci;
+    public Damage invi;
     public bool bomb;
 
     void Start() {
-        inci = GetComponent<Damage>();
+        invi = GetComponent<Damage>();
     }
 
     public void Bomb(){
@@ -40,9 +40,9 @@ public class PlyaerBomb : MonoBehaviour
     IEnumerator Invi(){
 
         bomb = true;
-        inci.invic = true;
+        invi.invic = true;
         yield return new WaitForSeconds(3);
-        inci.invic = false;
+        invi.invic = false;
         yield return new WaitForSeconds(.5f);
         bomb = false;
 
