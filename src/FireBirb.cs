@@ -4,7 +4,7 @@ using UnityEngine;
 public class FireBirb : MonoBehaviour
 {
     public EnemyClass data;
-    public Rigidbody2D trans;
+    public Rigidbody2D rb;
     public float speed;
     private BulletPooler shotManager;
     private pettyEnemyList list;
@@ -16,7 +16,7 @@ public class FireBirb : MonoBehaviour
     {
         data = GetComponent<EnemyClass>();
         shotManager = BulletPooler.Instance;
-        trans = GetComponent<Rigidbody2D>();
+        rb = GetComponent<Rigidbody2D>();
 
 
 
@@ -27,8 +27,8 @@ public class FireBirb : MonoBehaviour
     /// </summary>
     void OnEnable() 
     {
-        trans = GetComponent<Rigidbody2D>();
-        trans.velocity = transform.up * speed;
+        rb = GetComponent<Rigidbody2D>();
+        rb.velocity = transform.up * speed;
     }
    
 

@@ -13,7 +13,7 @@ public class TestEnemy : MonoBehaviour
     public bool caps;
     public bool caps2;
     public EnemyClass data;
-    public Rigidbody2D trans;
+    public Rigidbody2D rb;
     public float speed;
     // Start is called before the first frame update
     void Start()
@@ -21,7 +21,7 @@ public class TestEnemy : MonoBehaviour
         data = GetComponent<EnemyClass>();
         shotManager = BulletPooler.Instance;
         list = pettyEnemyList.Instance;
-        trans = GetComponent<Rigidbody2D>();
+        rb = GetComponent<Rigidbody2D>();
         list.enemies.Add(this.gameObject);
         
     }
@@ -49,7 +49,7 @@ public class TestEnemy : MonoBehaviour
 
 
         count++;
-        trans.velocity = Vector2.down * speed;
+        rb.velocity = Vector2.down * speed;
 
         if (data.health <= 0) 
         {

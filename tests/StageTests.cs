@@ -354,8 +354,8 @@ public class StageTests : HostTest
         StandIn.Step();
         Assert.Equal(new[] { e.gameObject, e2.gameObject }, list.enemies);
         Assert.Equal(22, pool.activeBullets.Count);
-        Assert.Equal(-2, e.trans.velocity.y);
-        Assert.Equal(-4, bird.trans.velocity.x, 3);
+        Assert.Equal(-2, e.rb.velocity.y);
+        Assert.Equal(-4, bird.rb.velocity.x, 3);
         Assert.True(bird.transform.position.x < -0.07f);
         e.data.health = 0;
         e2.gameObject.SendMessage("OnTriggerExit2D", Touch("Finish"));
