@@ -153,12 +153,12 @@ public class BulletPooler : MonoBehaviour
         return obj;
     }
 
-    public GameObject SpawnBulletA(Vector2 position, float rotation, float speed, BulletPrefab arctype, int shot)
+    public GameObject SpawnBulletA(Vector2 position, float rotation, float speed, BulletPrefab archetype, int shot)
     {
-        // shot must be a valid index into arctype.bullets.
-        Sprite img = arctype.bullets[shot];
-        Vector2 size = arctype.size;
-        bool cap = arctype.capsule;
+        // shot must be a valid index into archetype.bullets.
+        Sprite img = archetype.bullets[shot];
+        Vector2 size = archetype.size;
+        bool cap = archetype.capsule;
         
         GameObject obj = bulletPool.Dequeue();
         if (obj.activeSelf) DeleteBullet(obj);
@@ -195,11 +195,11 @@ public class BulletPooler : MonoBehaviour
         return obj;
     }
 
-    public GameObject SpawnBullet2A(Vector2 position, Quaternion rotation, float speed, BulletPrefab arctype, int shot) 
+    public GameObject SpawnBullet2A(Vector2 position, Quaternion rotation, float speed, BulletPrefab archetype, int shot) 
     {
-        Sprite img = arctype.bullets[shot];
-        Vector2 size = arctype.size;
-        bool cap = arctype.capsule;
+        Sprite img = archetype.bullets[shot];
+        Vector2 size = archetype.size;
+        bool cap = archetype.capsule;
         
         GameObject obj = bulletPool.Dequeue();
         if (obj.activeSelf) DeleteBullet(obj);

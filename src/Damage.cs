@@ -41,11 +41,11 @@ public class Damage : MonoBehaviour
     {
         hitbox.enabled = false;
         invic = true;
-        float tiem = 2.5f;
+        float timeLeft = 2.5f;
         anim.Play("Invincibility");
-        while (tiem > 0)
+        while (timeLeft > 0)
         {
-            tiem -= Time.deltaTime;
+            timeLeft -= Time.deltaTime;
             yield return null;
         }
         hitbox.enabled = true;

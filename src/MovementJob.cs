@@ -23,7 +23,7 @@ internal class MovementJob : MonoBehaviour
         // Fixed size of 2048, so the bullet pool must not hold more than 2048 objects. All three
         // arrays are allocated and disposed every frame.
         NativeArray<Vector3> Position = new NativeArray<Vector3>(2048, Allocator.Persistent);
-        NativeArray<Vector3> Origin = new NativeArray<Vector3>(2048, Allocator.Persistent);
+        NativeArray<Vector3> Rotation = new NativeArray<Vector3>(2048, Allocator.Persistent);
         NativeArray<float> listSpeed = new NativeArray<float>(2048, Allocator.Persistent);
 
         for( int i = 0; i < obj.Length; i++) 
@@ -32,7 +32,7 @@ internal class MovementJob : MonoBehaviour
             BulletInstance bulletInst = ob.GetComponent<BulletInstance>();
 
             Position[i] = ob.transform.position;
-            Origin[i] = bulletInst.rot;
+            Rotation[i] = bulletInst.rot;
             listSpeed[i] = bulletInst.speed;
         }
 
@@ -41,7 +41,7 @@ internal class MovementJob : MonoBehaviour
             deltaTime = Time.deltaTime,
             position = Position,
             speed = listSpeed,
-            rotation = Origin
+            rotation = Rotation
         };
 
         // Runs over all 2048 slots. Unused slots have zero speed and are never read back.
@@ -54,7 +54,7 @@ internal class MovementJob : MonoBehaviour
             obj[i].transform.position = Position[i];
         }
 
-        Origin.Dispose();
+        Rotation.Dispose();
         Position.Dispose();
         listSpeed.Dispose();
 

@@ -235,8 +235,8 @@ public class PlayerMovement : MonoBehaviour
         }
 
         //Apply Velocity
-        Vector3 loclocVel = transform.TransformDirection(locVel);
-        Vector3 velocity = new Vector3(loclocVel.x, rb.velocity.y, loclocVel.z);
+        Vector3 worldVel = transform.TransformDirection(locVel);
+        Vector3 velocity = new Vector3(worldVel.x, rb.velocity.y, worldVel.z);
         // Vertical speed is kept from physics; the horizontal part comes from last step's locVel,
         // so speed changes apply one step late.
         rb.velocity = velocity;
@@ -588,7 +588,7 @@ public class PlayerMovement : MonoBehaviour
 
     }
 
-    #region Skat[eING}]
+    #region Skating
 
     public void OnSkateboard(){
 

@@ -96,7 +96,7 @@ public class TestEmitter : MonoBehaviour
         //Reset Stage 2
         yield return new WaitForSeconds(3);
         data.time = 30;
-        data.health = 175;;
+        data.health = 175;
         data.attackMultiplier = .25f;
         
         Spell.SetActive(true);
