@@ -20,20 +20,20 @@ public class Bullet_Pools : MonoBehaviour
         //Creating BulletDictionary
         BulletDictionary = new Dictionary<string, Queue<Bullet_Movement>>();
         foreach(Pool pool in pools){
-            Queue<Bullet_Movement> tempQue = new Queue<Bullet_Movement>();
+            Queue<Bullet_Movement> queue = new Queue<Bullet_Movement>();
 
             // Each pool gets its own parent object so its bullets stay grouped under this object.
             GameObject parent = Instantiate<GameObject>(new GameObject(pool.tag + " Objects"), transform);
 
             for (int i = 0; i < pool.size; i++)
             {
-                Bullet_Movement temp = Instantiate(pool.prefab, parent.transform);
-                temp.gameObject.SetActive(false);
-                tempQue.Enqueue(temp);
+                Bullet_Movement bullet = Instantiate(pool.prefab, parent.transform);
+                bullet.gameObject.SetActive(false);
+                queue.Enqueue(bullet);
             }
 
             // Tags must be unique; adding a duplicate key throws.
-            BulletDictionary.Add(pool.tag, tempQue);
+            BulletDictionary.Add(pool.tag, queue);
         }
 
     }

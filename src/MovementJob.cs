@@ -6,20 +6,20 @@ using UnityEngine;
 internal class MovementJob : MonoBehaviour
 {
     public BulletPooler pool;
-    private Queue<GameObject> bull;
+    private Queue<GameObject> bulletPool;
 
     // Start is called before the first frame update
     public void Start()
     {
         pool = BulletPooler.Instance;
-        bull = pool.bulletPool;
+        bulletPool = pool.bulletPool;
     }
 
     // Update is called once per frame
     public void Update()
     {
         // A snapshot of the whole pool, inactive bullets included, in queue order.
-        GameObject[] obj = bull.ToArray();
+        GameObject[] obj = bulletPool.ToArray();
         // Fixed size of 2048, so the bullet pool must not hold more than 2048 objects. All three
         // arrays are allocated and disposed every frame.
         NativeArray<Vector3> Position = new NativeArray<Vector3>(2048, Allocator.Persistent);
