@@ -9,7 +9,6 @@ public class DeathMenu : MonoBehaviour
 
     private void Start()
     {
-        es = FindObjectOfType<EventSystem>();
     }
 
     private void Awake()

@@ -16,7 +16,6 @@ public class FireBirb : MonoBehaviour
     {
         data = GetComponent<EnemyClass>();
         shotManager = BulletPooler.Instance;
-        rb = GetComponent<Rigidbody2D>();
 
 
 
